@@ -242,10 +242,11 @@ namespace dorlalin
                     } else
                     {
                         msg("Your group is already full, some bodyguards are not added.", 5000);
+                        TotalPrice -= 10000 + CurrentWeaponPrice;
                     }
                 }
-                // The money is taken once, after the loop, as the whole TotalPrice, and the menu
-                // state goes back to its defaults.
+                // The money is taken once, after the loop, as the TotalPrice of the guards that
+                // were added, and the menu state goes back to its defaults.
                 Player.Money -= TotalPrice;
                 MenuOpen = false;
                 CurrentSelectedItem = "AmountOfBodyguards";

@@ -152,15 +152,15 @@ public class BodyguardModTests
     }
 
     [Fact]
-    public void Buy_StopsAtSevenGuards_AndAFullGroupShowsItsMessage()
+    public void Buy_StopsAtSevenGuards_ChargesOnlyTheGuardsAdded_AndAFullGroupShowsItsMessage()
     {
         player.Money = 50000;
         for (int i = 0; i < 6; i++) player.Group.AddMember(new Ped());
         string messages = Messages(Keys.F10, Keys.NumPad6, Keys.NumPad2, Keys.NumPad2, Keys.NumPad5);
         Assert.Contains("Your group is already full", messages);
         Assert.Equal(7, player.Group.MemberCount);
-        Assert.Equal(50000 - 20050, player.Money);
+        Assert.Equal(50000 - 10025, player.Money);
         Assert.Contains("max amount of bodyguards (7)", Messages(Keys.NumPad5));
-        Assert.Equal(50000 - 20050, player.Money);
+        Assert.Equal(50000 - 10025, player.Money);
     }
 }
