@@ -252,10 +252,10 @@ namespace dorlalin
                 CurrentSelectedItem = "AmountOfBodyguards";
                 CurrentWeapon = "Baseball Bat";
                 AmountOfBodyguards = 0;
-            } else if (Keys.NumPad5 == e.Key && Game.LocalPlayer.Group.MemberCount == 7)
+            } else if (Keys.NumPad5 == e.Key && CurrentSelectedItem == "BuyBodyguards" && MenuOpen && Game.LocalPlayer.Group.MemberCount == 7)
             {
                 msg("Sorry, you already have the max amount of bodyguards (7)!", 5000);
-            } else if (Keys.NumPad5 == e.Key && Player.Money < TotalPrice)
+            } else if (Keys.NumPad5 == e.Key && CurrentSelectedItem == "BuyBodyguards" && MenuOpen && Player.Money < TotalPrice)
             {
                 msg("Sorry, you don't have enough money to perfom this action!", 5000);
             }

@@ -160,7 +160,7 @@ public class BodyguardModTests
         Assert.Contains("Your group is already full", messages);
         Assert.Equal(7, player.Group.MemberCount);
         Assert.Equal(50000 - 10025, player.Money);
-        Assert.Contains("max amount of bodyguards (7)", Messages(Keys.NumPad5));
+        Assert.Contains("max amount of bodyguards (7)", Messages(Keys.F10, Keys.NumPad2, Keys.NumPad2, Keys.NumPad5));
         Assert.Equal(50000 - 10025, player.Money);
     }
 }
