@@ -82,9 +82,7 @@ namespace dorlalin
             // Recomputed on every tick, so the menu and the purchase check use the total from the
             // last tick. Each guard costs 10000 plus one weapon. For example, 3 guards with a
             // Pistol cost 3*10000 + 3*600 = 31800.
-            int guardPriceTotal = AmountOfBodyguards * 10000;
-            int weaponPriceTotal = CurrentWeaponPrice * AmountOfBodyguards;
-            TotalPrice = guardPriceTotal + weaponPriceTotal;
+            TotalPrice = AmountOfBodyguards * 10000 + CurrentWeaponPrice * AmountOfBodyguards;
         }
         public void ifKeyDown(object sender, GTA.KeyEventArgs e)
         {
