@@ -321,8 +321,7 @@ namespace dorlalin
         /// </summary>
         private void msg(string smsg, int time)
         {
-            string str = "PRINT_STRING_WITH_LITERAL_STRING_NOW";
-            Function.Call(str, new Parameter[] { "STRING", smsg, time, 1 });
+            Function.Call("PRINT_STRING_WITH_LITERAL_STRING_NOW", new Parameter[] { "STRING", smsg, time, 1 });
         }
     }
 }
